@@ -28,11 +28,12 @@ namespace UnityEngine
         }
 
         static bool Runs(Behaviour b) => b && b.enabled && b.gameObject.activeSelf;
+        static List<Behaviour> Behaviours() => objects.SelectMany(g => g.components.OfType<Behaviour>()).ToList();
 
         // Start once before a behaviour's first update, then FixedUpdate and Update; a scene load ends the frame.
         public static void Frame()
         {
-            var live = objects.SelectMany(g => g.components.OfType<Behaviour>()).ToList();
+            var live = Behaviours();
             foreach (var b in live.Where(b => !b.started)) {
                 if (Runs(b)) {
                     b.started = true;
@@ -57,7 +58,7 @@ namespace UnityEngine
             SceneManager.active = name;
             SceneManager.builders[name]();
             int index = SceneManager.builders.Keys.ToList().IndexOf(name);
-            foreach (var b in objects.SelectMany(g => g.components.OfType<Behaviour>()).ToList())
+            foreach (var b in Behaviours())
                 if (Runs(b))
                     Send(b, "OnLevelWasLoaded", index);
         }
