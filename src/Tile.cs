@@ -84,7 +84,8 @@ public class Tile : MonoBehaviour
     }
 
     /// <summary>
-    /// Same expansion as SquareRange, but with GetNeighbors called with false.
+    /// Same expansion as SquareRange, but with GetNeighbors called with false; needsWalkable keeps
+    /// only walkable tiles past this one.
     /// </summary>
     public List<Tile> Range(int dist, bool needsWalkable = false)
     {
@@ -111,7 +112,7 @@ public class Tile : MonoBehaviour
                 //For each tile in split, get the next neighbors
                 foreach (Tile n in TileGenerator.instance.GetNeighbors(t, false))
                 {
-                    if (!explored.Contains(n) && !neighbors.Contains(n) && !next.Contains(n))
+                    if (!explored.Contains(n) && !neighbors.Contains(n) && !next.Contains(n) && (!needsWalkable || n.walkable))
                     {   //New neighbor
                         next.Add(n);    //Add it to the next one
                     }

@@ -24,7 +24,8 @@ public class UI_Updater : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Score text is refreshed every frame from the game manager.
+        // Score and remaining turns are refreshed every frame from the game manager.
         scoreText.text = GameManager.Instance.Score.ToString();
+        turnCounterText.text = GameManager.Instance.RemainingTurns().ToString();
     }
 }
