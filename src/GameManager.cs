@@ -47,7 +47,7 @@ public class GameManager : MonoBehaviour
         // In the menu the finished run's Score is recorded as a high score; any other scene starts
         // a fresh run.
         if(SceneManager.GetActiveScene().name == "Main Menu") {
-            GameObject.Find("Main Menu").gameObject.GetComponent<MainMenu>().SetHighScore(Score);
+            GameObject.Find("Main Menu").GetComponent<MainMenu>().SetHighScore(Score);
         }
         else {
             Score = 0;
@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour
     private void OnLevelWasLoaded(int level)
     {
         if(SceneManager.GetActiveScene().name == "Main Menu") {
-            GameObject.Find("Main Menu").gameObject.GetComponent<MainMenu>().SetHighScore(Score);
+            GameObject.Find("Main Menu").GetComponent<MainMenu>().SetHighScore(Score);
         }
         else {
             Score = 0;

@@ -54,7 +54,6 @@ namespace UnityEngine
         public int layer;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         // A prefab is kept out of the scene: never updated, found or hit.
         public GameObject(string name = "GameObject", bool prefab = false)
