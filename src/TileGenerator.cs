@@ -82,12 +82,12 @@ public class TileGenerator : MonoBehaviour
                 // becomes that island's anchor point.
                 if (checkTiles[x, y] == false && tiles[x, y].walkable)
                 {
-                    var passed = GetIsland(x, y, checkTiles);
-                    foreach (var pos in passed)
+                    var island = GetIsland(x, y, checkTiles);
+                    foreach (var pos in island)
                     {
                         checkTiles[pos.x, pos.y] = true;
                     }
-                    islands.Add(passed[UnityEngine.Random.Range(0, passed.Count)]);
+                    islands.Add(island[UnityEngine.Random.Range(0, island.Count)]);
                 }
             }
         }
@@ -117,12 +117,12 @@ public class TileGenerator : MonoBehaviour
 
         Vector2Int rocketLocation = islands[closest];
 
-        int sc = 0;
+        int passes = 0;
         // Each pass pairs every group with its nearest remaining group and merges them, so the
         // count roughly halves per pass; the 100-pass cap bounds the loop.
-        while(connections.Count > 1 && sc < 100)
+        while(connections.Count > 1 && passes < 100)
         {
-            sc++;
+            passes++;
             List<IslandConnections> connectionsToRemove = new List<IslandConnections>();
             for (int i=0;i<connections.Count;i++)
             {
@@ -177,14 +177,14 @@ public class TileGenerator : MonoBehaviour
         {
             var P1Coords = tiles[connections[0].points[con.x].x, connections[0].points[con.x].y].coords;
             var P2Coords = tiles[connections[0].points[con.y].x, connections[0].points[con.y].y].coords;
-            foreach (var connection in GetPointsOnLine(P1Coords, P2Coords))
+            foreach (var point in GetPointsOnLine(P1Coords, P2Coords))
             {
-                tiles[connection.x, connection.y].walkable = true;
+                tiles[point.x, point.y].walkable = true;
             }
         }
 
         // Salvage generation
-        List<Vector2Int> np = new List<Vector2Int>();
+        List<Vector2Int> candidates = new List<Vector2Int>();
         for (int x = 0; x < size.x; x++)
         {
             for (int y = 0; y < size.y; y++)
@@ -192,19 +192,19 @@ public class TileGenerator : MonoBehaviour
                 // Only reachable tiles, excluding the rocket tile, can receive salvage.
                 if (tiles[x, y].reachable && tiles[x,y].coords != rocketLocation)
                 {
-                    np.Add(tiles[x, y].coords);
+                    candidates.Add(tiles[x, y].coords);
                 }
             }
         }
 
         List<Vector2Int> spawnpoints = new List<Vector2Int>();
-        // Sampling without replacement; np must hold at least salvageAmount entries or Range
+        // Sampling without replacement; candidates must hold at least salvageAmount entries or Range
         // returns 0 on an empty list and indexing fails.
         for (int i = 0; i < salvageAmount; i++)
         {
-            int spawnPointIndex = UnityEngine.Random.Range(0, np.Count);
-            spawnpoints.Add(np[spawnPointIndex]);
-            np.RemoveAt(spawnPointIndex);
+            int spawnPointIndex = UnityEngine.Random.Range(0, candidates.Count);
+            spawnpoints.Add(candidates[spawnPointIndex]);
+            candidates.RemoveAt(spawnPointIndex);
         }
 
         foreach (var point in spawnpoints)
@@ -340,25 +340,25 @@ public class TileGenerator : MonoBehaviour
             int yDir = (int)Mathf.Sign(dy);
 
             // Iterate through the x-axis from p1.x to p2.x
-            int d = p2.x + xDir;
+            int xEnd = p2.x + xDir;
             // Loop ends are one past the target so the endpoint itself is included.
             int yEnd = p2.y + yDir;
 
-            float es= 0;
+            float error= 0;
 
-            while (x != d)
+            while (x != xEnd)
             {
                 // Add the point at the current (x, y) to the list
                 list.Add(new Vector2Int(x, y));
 
                 // Update the error
-                es += m;
+                error += m;
 
                 // Accumulated slope above one half moves y one step; steep lines take several y
                 // steps per x.
-                while (es > 0.5f && y != yEnd)
+                while (error > 0.5f && y != yEnd)
                 {
-                    es -= 1;
+                    error -= 1;
                     y += yDir;
 
                     if (y != yEnd)
@@ -372,11 +372,11 @@ public class TileGenerator : MonoBehaviour
         }
         else
         {
-            // Vertical case; equal points give yDir 0 with d equal to y, so the list is empty.
+            // Vertical case; equal points give yDir 0 with yEnd equal to y, so the list is empty.
             int y = p1.y;
             int yDir = (int)Mathf.Sign(dy);
-            int d = p2.y + yDir;
-            while (y != d)
+            int yEnd = p2.y + yDir;
+            while (y != yEnd)
             {
                 list.Add(new Vector2Int(p2.x, y));
 
