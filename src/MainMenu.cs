@@ -41,9 +41,9 @@ public class MainMenu : MonoBehaviour
         // slots below. With 50, 30, 10, inserting 40 gives 50, 40, 30.
         for(int i = 0; i < scores.Length; ++i) {
             if(score > PlayerPrefs.GetInt(i.ToString(), 0)) {
-                int nums = PlayerPrefs.GetInt(i.ToString(), 0);
+                int oldScore = PlayerPrefs.GetInt(i.ToString(), 0);
                 PlayerPrefs.SetInt(i.ToString(), score);
-                score = nums;
+                score = oldScore;
             }
         }
 
